@@ -4,10 +4,9 @@ using System.Collections.Generic;
 using System.Data;
 
 using NHibernate;
-using NHibernate.Expression;
+using NHibernate.Criterion;
 using Castle.Facilities.NHibernateIntegration;
 
-using Weltara.TimeTracker.Domain.Exceptions;
 
 namespace Weltara.TimeTracker.Domain
 {
@@ -215,26 +214,26 @@ namespace Weltara.TimeTracker.Domain
         public IList GetAllTimeEntriesForProject(int projectID)
         {
             return GetNHSession().CreateCriteria(typeof(TTTimeEntry))
-                .Add(Expression.Eq("ProjectID", projectID.ToString()))
+                .Add(Expression.Eq("ProjectID", projectID))
                 .List();
         }
         public IList GetAllTimeEntriesForIssue(int issueID)
         {
             return GetNHSession().CreateCriteria(typeof(TTTimeEntry))
-                .Add(Expression.Eq("IssueID", issueID.ToString()))
+                .Add(Expression.Eq("IssueID", issueID))
                 .List();
         }
 
         public IList GetAllExpensesForProject(int projectID)
         {
             return GetNHSession().CreateCriteria(typeof(TTExpense))
-                .Add(Expression.Eq("ProjectID", projectID.ToString()))
+                .Add(Expression.Eq("ProjectID", projectID))
                 .List();
         }
         public IList GetAllInvoicesForProject(int projectID)
         {
             return GetNHSession().CreateCriteria(typeof(TTInvoice))
-                .Add(Expression.Eq("ProjectID", projectID.ToString()))
+                .Add(Expression.Eq("ProjectID", projectID))
                 .AddOrder(new Order("CreatedDate", false)) //false sets the order to descending (true = ascending)
                 .List();
         }
@@ -253,26 +252,26 @@ namespace Weltara.TimeTracker.Domain
         public IList GetBillableItemsForInvoice(int invoiceID)
         {
             return GetNHSession().CreateCriteria(typeof(TTBillableItem))
-                .Add(Expression.Eq("InvoiceID", invoiceID.ToString()))
+                .Add(Expression.Eq("InvoiceID", invoiceID))
                 .List();
         }
 
         public IList GetClientContactsFor(int clientID)
         {
             return GetNHSession().CreateCriteria(typeof(TTContact))
-                .Add(Expression.Eq("ClientID", clientID.ToString()))
+                .Add(Expression.Eq("ClientID", clientID))
                 .List();
         }
         public IList GetProjectsForClient(int clientID)
         {
             return GetNHSession().CreateCriteria(typeof(TTProject))
-                .Add(Expression.Eq("ClientID", clientID.ToString()))
+                .Add(Expression.Eq("ClientID", clientID))
                 .List();
         }
         public IList GetProjectsWhereContactIs(int contactID)
         {
             return GetNHSession().CreateCriteria(typeof(TTProject))
-                .Add(Expression.Eq("ContactPersonID", contactID.ToString()))
+                .Add(Expression.Eq("ContactPersonID", contactID))
                 .List();
         }
         /// <summary>
@@ -283,7 +282,7 @@ namespace Weltara.TimeTracker.Domain
         public IDataReader GetTimeEntriesForProjectByServiceType(int projectID)
         {
             ISessionFactory sessionFactory = GetNHibernateSessionFactory();
-            IDbConnection dbConn = sessionFactory.ConnectionProvider.GetConnection();
+            IDbConnection dbConn = ((NHibernate.Engine.ISessionFactoryImplementor)sessionFactory).ConnectionProvider.GetConnection();
             // There is one row per service type used on the project. Name and rate are constant
             // within a pk_id group, so MAX just picks that value. A project with no time entries
             // yields no rows.
@@ -307,7 +306,7 @@ namespace Weltara.TimeTracker.Domain
         public IDataReader GetTimeEntriesForProjectByPerson(int projectID)
         {
             ISessionFactory sessionFactory = GetNHibernateSessionFactory();
-            IDbConnection dbConn = sessionFactory.ConnectionProvider.GetConnection();
+            IDbConnection dbConn = ((NHibernate.Engine.ISessionFactoryImplementor)sessionFactory).ConnectionProvider.GetConnection();
             // Fees are minutes times the hourly rate, divided by 60, summed per user. For example,
             // 90 minutes at 40 per hour plus 30 minutes at 60 per hour gives 60 + 30 = 90.
             string SQLText = String.Format("SELECT COUNT(te.pk_id) AS item_count, "
@@ -332,7 +331,7 @@ namespace Weltara.TimeTracker.Domain
         public IList GetTimeEntries(int userID, DateTime startTime, DateTime endTime)
         {
             return GetNHSession().CreateCriteria(typeof(TTTimeEntry))
-                .Add(Expression.Eq("UserID", userID.ToString()))
+                .Add(Expression.Eq("UserID", userID))
                 .Add(Expression.Ge("WorkDate", startTime))
                 .Add(Expression.Lt("WorkDate", endTime))
                 .List();
