@@ -1,0 +1,18 @@
+<%@ Page Language="C#" AutoEventWireup="false" Inherits="Weltara.TimeTracker.Web.Admin.EditBillableType" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title></title></head>
+<body>
+<form runat="server">
+  <h1>Billable type</h1>
+  <p><asp:Label ID="wf_Status" runat="server" /></p>
+  <p>Type: <asp:TextBox ID="wf_TypeName" runat="server" /></p>
+  <p>Description: <asp:TextBox ID="wf_Description" runat="server" /></p>
+  <p>Unit cost: <asp:TextBox ID="wf_UnitCost" runat="server" /></p>
+  <p>Default quantity: <asp:TextBox ID="wf_DefaultQuantity" runat="server" /></p>
+  <p><asp:CheckBox ID="wf_Active" runat="server" Text="Active" /></p>
+  <p><asp:LinkButton ID="wf_Submit" runat="server" Text="save" OnClick="wf_Submit_Click" />
+    | <asp:LinkButton ID="wf_Back" runat="server" Text="back" OnClick="wf_Back_Click" /></p>
+</form>
+</body>
+</html>
