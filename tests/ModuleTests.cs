@@ -5,6 +5,10 @@ using Cuyahoga.Core.Service;
 using Cuyahoga.Core.Service.Membership;
 using Xunit;
 
+// One test at a time: the tests share the site's database, and Mono 6.8 has failed to load the
+// module's types when several tests first touched them at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Weltara.TimeTracker.Tests
 {
     public class ModuleTests
