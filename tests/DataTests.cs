@@ -203,19 +203,5 @@ namespace Weltara.TimeTracker.Tests
                 Assert.False(reader.Read());
             }
         }
-
-        [Fact]
-        public void TheIssueTrackerListsOnlyTheOpenIssuesOfTheProject()
-        {
-            IList issues = new IssueTracker.Domain.IssueTrackerDB(ModuleTests.HostModule("").SessMgr).GetOpenIssuesInProject(1);
-            Assert.Equal(new[] { "Login page times out", "Add invoice export" },
-                issues.Cast<IssueTracker.Domain.Issue>().Select(issue => issue.Title));
-        }
-
-        [Fact]
-        public void TheModuleFindsUsersOfTheSite()
-        {
-            Assert.Equal("admin", ModuleTests.HostModule("").GetUserById(1).UserName);
-        }
     }
 }

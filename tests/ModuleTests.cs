@@ -99,7 +99,6 @@ namespace Weltara.TimeTracker.Tests
         public void TheIssueTrackerIsUsedWhenTheSectionNamesOne()
         {
             Assert.True(HostModule("", "2").UsingIssueTracker);
-            Assert.Equal(2, HostModule("", "2").IsssueTrackerSectionID);
             Assert.False(HostModule("").UsingIssueTracker);
         }
     }

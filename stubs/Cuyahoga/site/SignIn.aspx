@@ -1,4 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="false" Inherits="Cuyahoga.Web.UI.SignInPage" %>
+<%-- Stand-in CMS (stubs/Cuyahoga): sign in by user name, no password. --%>
 <!DOCTYPE html>
 <html>
 <head><title>Sign in</title></head>

@@ -1,4 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="false" Inherits="Cuyahoga.Web.UI.SectionPage" %>
+<%-- Stand-in CMS (stubs/Cuyahoga): the section page that shows a section's module. --%>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title></title></head>
