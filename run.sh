@@ -45,7 +45,7 @@ database() {
 
 build() {
     rm -rf "$SITE"
-    dotnet build src/Weltara.TimeTracker.csproj -c Release -nologo -v q -o "$SITE/bin"
+    dotnet build src/Weltara.TimeTracker.csproj -nologo -v q -o "$SITE/bin"
     cp stubs/Cuyahoga/site/* "$SITE/"
     mkdir -p "$MODULE/Admin" "$SITE/tmp"
     cp src/Web/*.ascx "$MODULE/"
