@@ -33,6 +33,12 @@ namespace Weltara.TimeTracker.Tests
             return list.Cast<object>().Select(o => (int)o.GetType().GetProperty("ID").GetValue(o)).ToArray();
         }
 
+        private static long Connections()
+        {
+            using (ISession session = ModuleTests.HostModule("").SessMgr.OpenSession())
+                return Convert.ToInt64(session.CreateSQLQuery("SELECT count(*) FROM pg_stat_activity WHERE datname = 'weltara'").UniqueResult());
+        }
+
         [Fact]
         public void AnEntityIsSavedLoadedUpdatedRefreshedAndDeleted()
         {
@@ -202,6 +208,15 @@ namespace Weltara.TimeTracker.Tests
                 Assert.Equal(120, Convert.ToInt32(reader["sum_minutes"]));
                 Assert.False(reader.Read());
             }
+
+            // Closing a summary's reader gives its connection back, so further summaries open no more.
+            long open = Connections();
+            for (int i = 0; i < 3; i++)
+            {
+                db.GetTimeEntriesForProjectByServiceType(project.ID).Close();
+                db.GetTimeEntriesForProjectByPerson(project.ID).Close();
+            }
+            Assert.Equal(open, Connections());
         }
     }
 }

@@ -277,7 +277,7 @@ namespace Weltara.TimeTracker.Domain
         /// <summary>
         /// This runs on a connection taken straight from the Cuyahoga session factory, not the
         /// NHibernate session, so it sees only committed data and joins no transaction started
-        /// here. The reader comes back open, and the caller must close it and its connection.
+        /// here. The reader comes back open, and closing it closes its connection.
         /// </summary>
         public IDataReader GetTimeEntriesForProjectByServiceType(int projectID)
         {
@@ -296,12 +296,20 @@ namespace Weltara.TimeTracker.Domain
             IDbCommand cmd = dbConn.CreateCommand();
             cmd.CommandText = SQLText;
 
-            return cmd.ExecuteReader();
+            try
+            {
+                return cmd.ExecuteReader(CommandBehavior.CloseConnection);
+            }
+            catch
+            {
+                dbConn.Close();
+                throw;
+            }
         }
 
         /// <summary>
         /// This uses a separate connection with the same ownership rules as the service-type
-        /// summary. The caller must close both the reader and the connection.
+        /// summary: closing the reader closes the connection.
         /// </summary>
         public IDataReader GetTimeEntriesForProjectByPerson(int projectID)
         {
@@ -319,7 +327,15 @@ namespace Weltara.TimeTracker.Domain
             IDbCommand cmd = dbConn.CreateCommand();
             cmd.CommandText = SQLText;
 
-            return cmd.ExecuteReader();
+            try
+            {
+                return cmd.ExecuteReader(CommandBehavior.CloseConnection);
+            }
+            catch
+            {
+                dbConn.Close();
+                throw;
+            }
         }
 
 
