@@ -47,7 +47,9 @@ namespace Weltara.TimeTracker.Tests
             Browser browser = AdminPage().PostBack("wf_NewServiceType");
             Assert.EndsWith("EditServiceType.aspx" + Ids + "&ServiceTypeId=-1", browser.Url.ToString());
             string name = DataTests.Unique("Service");
-            Assert.Contains("service type has been created", browser.PostBack("wf_Submit", new { wf_FullName = name, wf_Rate = "33.50" }).Text);
+            Assert.Contains("service type has been created", browser.PostBack("wf_Submit", new { wf_FullName = name, wf_Rate = "33.00" }).Text);
+            Assert.Contains("service type has been updated", browser.PostBack("wf_Submit", new { wf_Rate = "33.50" }).Text);
+            Assert.Single(Regex.Matches(AdminPage().Text, name));
 
             browser = EditLinkOf(name);
             Assert.Equal("33.50", browser.Field("wf_Rate"));
@@ -61,6 +63,8 @@ namespace Weltara.TimeTracker.Tests
             string name = DataTests.Unique("Travel");
             Browser browser = AdminPage().PostBack("wf_NewExpenseCode");
             Assert.Contains("expense code has been created", browser.PostBack("wf_Submit", new { wf_FullName = name, wf_MarkupMultiplier = "1.10" }).Text);
+            Assert.Contains("expense code has been updated", browser.PostBack("wf_Submit", new { wf_Description = "fares" }).Text);
+            Assert.Single(Regex.Matches(AdminPage().Text, name));
 
             browser = EditLinkOf(name);
             Assert.Contains("expense code has been updated", browser.PostBack("wf_Submit", new { wf_MarkupMultiplier = "1.20", wf_Active = (string)null }).Text);
@@ -92,11 +96,17 @@ namespace Weltara.TimeTracker.Tests
         }
 
         [Fact]
-        public void BillableTypeWithABadUnitCostIsNotSaved()
+        public void ABadNumberIsNotSaved()
         {
             string name = DataTests.Unique("Bad");
             Browser browser = AdminPage().PostBack("wf_NewBillableType").PostBack("wf_Submit", new { wf_TypeName = name, wf_UnitCost = "twelve" });
             Assert.Contains("Please put a proper decimal number for Unit Cost", browser.Text);
+            browser = AdminPage().PostBack("wf_NewServiceType").PostBack("wf_Submit", new { wf_FullName = name, wf_Rate = "" });
+            Assert.Contains("Please put a proper decimal number for Rate", browser.Text);
+            browser = AdminPage().PostBack("wf_NewExpenseCode").PostBack("wf_Submit", new { wf_FullName = name, wf_MarkupMultiplier = "x" });
+            Assert.Contains("Please put a proper decimal number for Markup Multiplier", browser.Text);
+            browser = AdminPage().PostBack("wf_NewMultiplier").PostBack("wf_Submit", new { wf_Name = name, wf_Percent = "" });
+            Assert.Contains("Please put a proper decimal number for Percent", browser.Text);
             Assert.DoesNotContain(name, AdminPage().Text);
         }
 

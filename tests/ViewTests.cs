@@ -36,7 +36,7 @@ namespace Weltara.TimeTracker.Tests
         {
             Browser browser = ChooseDay(new Browser("jane").Get("/section.aspx/2"), 1);
             Assert.Contains("Please choose a project", browser.PostBack("wf_AddEntry").Text);
-            browser.PostBack("wf_Projects", new { wf_Projects = "2" });
+            Assert.DoesNotContain("Task:", browser.PostBack("wf_Projects", new { wf_Projects = "2" }).Text);
             Assert.Contains("Please choose hours greater than 0.00", browser.PostBack("wf_AddEntry").Text);
         }
 

@@ -302,7 +302,10 @@ namespace Weltara.TimeTracker.Web
 
         protected void wf_Projects_SelectedIndexChanged(object sender, EventArgs e)
         {
-            BindTasks();
+            if (_module.UsingIssueTracker)
+            {
+                BindTasks();
+            }
         }                
     }
 }

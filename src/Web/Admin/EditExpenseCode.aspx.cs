@@ -37,6 +37,9 @@ namespace Weltara.TimeTracker.Web.Admin
                 expenseCodeID = Int32.Parse(Request.QueryString["ExpenseCodeID"]);
             else
                 expenseCodeID = -1;
+            // A code created on this page is kept in the view state, so a further submit updates it.
+            if (expenseCodeID < 0 && ViewState["ExpenseCodeID"] != null)
+                expenseCodeID = (int)ViewState["ExpenseCodeID"];
 
 			if (!Page.IsPostBack)
 			{
@@ -84,9 +87,14 @@ namespace Weltara.TimeTracker.Web.Admin
                 billableMultiplier = new TTExpenseCode();
             billableMultiplier.FullName = wf_FullName.Text;
             billableMultiplier.Description = wf_Description.Text;
-            // decimal.Parse throws on empty or non-numeric markup, so no friendly message is
-            // shown.
-            billableMultiplier.MarkupMultiplier = decimal.Parse(wf_MarkupMultiplier.Text);
+            decimal markupMultiplier;
+            if (!decimal.TryParse(wf_MarkupMultiplier.Text, out markupMultiplier))
+            {
+                wf_Status.Text = "Please put a proper decimal number for Markup Multiplier";
+                wf_Status.Visible = true;
+                return;
+            }
+            billableMultiplier.MarkupMultiplier = markupMultiplier;
             billableMultiplier.Active = wf_Active.Checked;
             // Creator and date are rewritten on every save.
             billableMultiplier.CreatedByID = user.Id;
@@ -101,8 +109,9 @@ namespace Weltara.TimeTracker.Web.Admin
             else
             {
                 // Unlike the note, type and multiplier pages, a create stays here with a status;
-                // the page keeps expenseCodeID at -1, so submitting again saves another new code.
+                // the new ID is kept for the next submit.
                 timeTrackerDB.Save(billableMultiplier);
+                ViewState["ExpenseCodeID"] = billableMultiplier.ID;
                 wf_Status.Text = "expense code has been created";
                 wf_Status.Visible = true;
             }

@@ -67,7 +67,7 @@ namespace Weltara.TimeTracker.Web.Admin
 		#endregion
 
         /// <summary>
-        /// Applies the form and saves; the percent has no validation.
+        /// Applies the form and saves; a percent that is not a number stops the save and shows a message.
         /// </summary>
         protected void wf_Submit_Click(object sender, EventArgs e)
         {
@@ -83,9 +83,14 @@ namespace Weltara.TimeTracker.Web.Admin
                 multiplier = new TTBillableMultiplier();
             multiplier.Name = wf_Name.Text;
             multiplier.Type = wf_Type.Text;
-            // decimal.Parse throws on empty or non-numeric input, so a blank Percent field fails
-            // the request instead of showing a message.
-            multiplier.Percent = decimal.Parse(wf_Percent.Text);
+            decimal percent;
+            if (!decimal.TryParse(wf_Percent.Text, out percent))
+            {
+                wf_Status.Text = "Please put a proper decimal number for Percent";
+                wf_Status.Visible = true;
+                return;
+            }
+            multiplier.Percent = percent;
             multiplier.Active = wf_Active.Checked;
             // Creator and date are reset on each update as well as on create.
             multiplier.CreatedByID = user.Id;

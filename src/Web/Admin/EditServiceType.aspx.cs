@@ -37,6 +37,9 @@ namespace Weltara.TimeTracker.Web.Admin
                 serviceTypeID = Int32.Parse(Request.QueryString["ServiceTypeId"]);
             else
                 serviceTypeID = -1;
+            // A type created on this page is kept in the view state, so a further submit updates it.
+            if (serviceTypeID < 0 && ViewState["ServiceTypeId"] != null)
+                serviceTypeID = (int)ViewState["ServiceTypeId"];
 
 			if (!Page.IsPostBack)
 			{
@@ -70,7 +73,7 @@ namespace Weltara.TimeTracker.Web.Admin
 		#endregion
 
         /// <summary>
-        /// Saves the service type; the rate is parsed without validation.
+        /// Saves the service type; a rate that is not a number stops the save and shows a message.
         /// </summary>
         protected void wf_Submit_Click(object sender, EventArgs e)
         {
@@ -88,8 +91,14 @@ namespace Weltara.TimeTracker.Web.Admin
             serviceType.ShortName = wf_ShortName.Text;
             serviceType.Name = wf_FullName.Text;
             serviceType.Description = wf_Description.Text;
-            // decimal.Parse throws on empty or non-numeric rate text.
-            serviceType.RatePerHour = decimal.Parse(wf_Rate.Text);
+            decimal rate;
+            if (!decimal.TryParse(wf_Rate.Text, out rate))
+            {
+                wf_Status.Text = "Please put a proper decimal number for Rate";
+                wf_Status.Visible = true;
+                return;
+            }
+            serviceType.RatePerHour = rate;
             serviceType.Active = wf_Active.Checked;
             // Creator and date are overwritten on updates too.
             serviceType.CreatedByID = user.Id;
@@ -103,9 +112,9 @@ namespace Weltara.TimeTracker.Web.Admin
             }
             else
             {
-                // A create stays on this page with ID still -1, so each further submit adds
-                // another service type.
+                // A create stays on this page with a status; the new ID is kept for the next submit.
                 timeTrackerDB.Save(serviceType);
+                ViewState["ServiceTypeId"] = serviceType.ID;
                 wf_Status.Text = "service type has been created";
                 wf_Status.Visible = true;
             }
