@@ -32,7 +32,11 @@ sql() { runuser -u postgres -- psql -q -v ON_ERROR_STOP=1 "$@"; }
 database() {
     local version
     version=$(ls /usr/lib/postgresql | sort -n | tail -n 1)
-    pg_ctlcluster "$version" main status >/dev/null || pg_ctlcluster "$version" main start
+    # A copy of a machine that ran the server may keep its pid and lock files: when no server answers, they are stale
+    if ! pg_isready -q -h 127.0.0.1; then
+        rm -f /var/run/postgresql/.s.PGSQL.*.lock
+        pg_ctlcluster "$version" main start
+    fi
     [ "$(sql -tAc "SELECT 1 FROM pg_roles WHERE rolname = 'weltara'")" = 1 ] ||
         sql -c "CREATE ROLE weltara LOGIN PASSWORD 'weltara'"
     if [ "${1:-}" != new ] && [ "$(sql -tAc "SELECT 1 FROM pg_database WHERE datname = 'weltara'")" = 1 ]; then
