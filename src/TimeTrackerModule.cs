@@ -67,7 +67,7 @@ namespace Weltara.TimeTracker
         private int _clientID = -1;
         private int _invoiceID = -1;
         private int _timeEntryID = -1;
-        private int _isssuetrackerSectionID = -1;
+        private int _issueTrackerSectionID = -1;
         private int _vendorID = -1;
 
         private ISessionManager _sessionManager;
@@ -107,7 +107,7 @@ namespace Weltara.TimeTracker
             // Any non-negative section ID counts as configured; -1 means unset.
             get
             {
-                return _isssuetrackerSectionID >= 0;
+                return _issueTrackerSectionID >= 0;
             }
         }
 
@@ -202,11 +202,11 @@ namespace Weltara.TimeTracker
             }
         }
 
-        public int IsssueTrackerSectionID
+        public int IssueTrackerSectionID
         {
             get
             {
-                return _isssuetrackerSectionID;
+                return _issueTrackerSectionID;
             }
         }
 
@@ -450,11 +450,11 @@ namespace Weltara.TimeTracker
             // not numeric makes Convert.ToInt32 throw.
             if (Section.Settings["ISSUETRACKER_SECTION"] != null)
             {
-                _isssuetrackerSectionID = Convert.ToInt32(Section.Settings["ISSUETRACKER_SECTION"]);
+                _issueTrackerSectionID = Convert.ToInt32(Section.Settings["ISSUETRACKER_SECTION"]);
             }
             else
             {
-                _isssuetrackerSectionID = -1;
+                _issueTrackerSectionID = -1;
             }
         }
         #endregion
