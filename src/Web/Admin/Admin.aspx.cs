@@ -117,7 +117,7 @@ namespace Weltara.TimeTracker.Web.Admin
         /// </summary>
         private void InitializeComponent()
         {
-            this.wf_ServiceTypes.ItemDataBound += new System.Web.UI.WebControls.RepeaterItemEventHandler(this.rptForumCategories_ItemDataBound);
+            this.wf_ServiceTypes.ItemDataBound += new System.Web.UI.WebControls.RepeaterItemEventHandler(this.wf_ServiceTypes_ItemDataBound);
             this.wf_ExpenseCodes.ItemDataBound += new System.Web.UI.WebControls.RepeaterItemEventHandler(this.wf_ExpenseCodes_ItemDataBound);
             this.wf_Multipliers.ItemDataBound += new System.Web.UI.WebControls.RepeaterItemEventHandler(this.wf_Multipliers_ItemDataBound);
             this.wf_BillableTypes.ItemDataBound += new System.Web.UI.WebControls.RepeaterItemEventHandler(this.wf_BillableTypes_ItemDataBound);
@@ -131,9 +131,9 @@ namespace Weltara.TimeTracker.Web.Admin
         /// Builds the edit link for each service type row; it carries NodeId and SectionId so the
         /// edit page can load the same module context.
         /// </summary>
-        private void rptForumCategories_ItemDataBound(object sender, System.Web.UI.WebControls.RepeaterItemEventArgs e)
+        private void wf_ServiceTypes_ItemDataBound(object sender, System.Web.UI.WebControls.RepeaterItemEventArgs e)
         {
-            TTServiceType timeCatItem = e.Item.DataItem as TTServiceType;
+            TTServiceType serviceType = e.Item.DataItem as TTServiceType;
 
             	// Fill edit link
 				System.Web.UI.WebControls.HyperLink editLink = (e.Item.FindControl("hpledit")) as System.Web.UI.WebControls.HyperLink;
@@ -146,7 +146,7 @@ namespace Weltara.TimeTracker.Web.Admin
 					editLink.NavigateUrl = String.Format("~/Modules/Weltara-TimeTracker/Admin/EditServiceType.aspx?NodeId={0}&SectionId={1}&ServiceTypeID={2}",
 						Node.Id,
 						Section.Id,
-						(timeCatItem.ID).ToString()
+						serviceType.ID.ToString()
 					);
 				}
         }
@@ -156,7 +156,7 @@ namespace Weltara.TimeTracker.Web.Admin
         /// </summary>
         private void wf_ExpenseCodes_ItemDataBound(object sender, System.Web.UI.WebControls.RepeaterItemEventArgs e)
         {
-            TTExpenseCode timeCatItem = e.Item.DataItem as TTExpenseCode;
+            TTExpenseCode expenseCode = e.Item.DataItem as TTExpenseCode;
 
             // Fill edit link
             System.Web.UI.WebControls.HyperLink editLink = (e.Item.FindControl("hpledit")) as System.Web.UI.WebControls.HyperLink;
@@ -165,7 +165,7 @@ namespace Weltara.TimeTracker.Web.Admin
                 editLink.NavigateUrl = String.Format(@"~/Modules/Weltara-TimeTracker/Admin/EditExpenseCode.aspx?NodeId={0}&SectionId={1}&ExpenseCodeID={2}",
                     Node.Id,
                     Section.Id,
-                    (timeCatItem.ID).ToString()
+                    expenseCode.ID.ToString()
                 );
             }
         }
@@ -175,7 +175,7 @@ namespace Weltara.TimeTracker.Web.Admin
         /// </summary>
         private void wf_Multipliers_ItemDataBound(object sender, System.Web.UI.WebControls.RepeaterItemEventArgs e)
         {
-            TTBillableMultiplier timeCatItem = e.Item.DataItem as TTBillableMultiplier;
+            TTBillableMultiplier multiplier = e.Item.DataItem as TTBillableMultiplier;
 
             // Fill edit link
             System.Web.UI.WebControls.HyperLink editLink = (e.Item.FindControl(@"wf_EditMultiplier")) as System.Web.UI.WebControls.HyperLink;
@@ -184,7 +184,7 @@ namespace Weltara.TimeTracker.Web.Admin
                 editLink.NavigateUrl = String.Format(@"~/Modules/Weltara-TimeTracker/Admin/EditMultiplier.aspx?NodeId={0}&SectionId={1}&MultiplierID={2}",
                     Node.Id,
                     Section.Id,
-                    (timeCatItem.ID).ToString()
+                    multiplier.ID.ToString()
                 );
             }
         }
@@ -193,7 +193,7 @@ namespace Weltara.TimeTracker.Web.Admin
         /// </summary>
         private void wf_BillableTypes_ItemDataBound(object sender, System.Web.UI.WebControls.RepeaterItemEventArgs e)
         {
-            TTBillableType timeCatItem = e.Item.DataItem as TTBillableType;
+            TTBillableType billableType = e.Item.DataItem as TTBillableType;
 
             // Fill edit link
             System.Web.UI.WebControls.HyperLink editLink = (e.Item.FindControl(@"wf_EditBillableType")) as System.Web.UI.WebControls.HyperLink;
@@ -202,7 +202,7 @@ namespace Weltara.TimeTracker.Web.Admin
                 editLink.NavigateUrl = String.Format(@"~/Modules/Weltara-TimeTracker/Admin/EditBillableType.aspx?NodeId={0}&SectionId={1}&BillableTypeID={2}",
                     Node.Id,
                     Section.Id,
-                    (timeCatItem.ID).ToString()
+                    billableType.ID.ToString()
                 );
             }
         }
@@ -211,7 +211,7 @@ namespace Weltara.TimeTracker.Web.Admin
         /// </summary>
         private void wf_BillableNotes_ItemDataBound(object sender, System.Web.UI.WebControls.RepeaterItemEventArgs e)
         {
-            TTBillableNote timeCatItem = e.Item.DataItem as TTBillableNote;
+            TTBillableNote billableNote = e.Item.DataItem as TTBillableNote;
 
             // Fill edit link
             System.Web.UI.WebControls.HyperLink editLink = (e.Item.FindControl(@"wf_EditBillableNote")) as System.Web.UI.WebControls.HyperLink;
@@ -220,7 +220,7 @@ namespace Weltara.TimeTracker.Web.Admin
                 editLink.NavigateUrl = String.Format(@"~/Modules/Weltara-TimeTracker/Admin/EditBillableNote.aspx?NodeId={0}&SectionId={1}&BillableNoteID={2}",
                     Node.Id,
                     Section.Id,
-                    (timeCatItem.ID).ToString()
+                    billableNote.ID.ToString()
                 );
             }
         }
