@@ -71,22 +71,22 @@ namespace Weltara.TimeTracker.Web.Admin
 		#endregion
 
         /// <summary>
-        /// Saves the expense code; the local is an expense code despite its name.
+        /// Saves the expense code; a markup that is not a number stops the save and shows a message.
         /// </summary>
         protected void wf_Submit_Click(object sender, EventArgs e)
         {
             // Get authenticated user
             User user = Context.User.Identity as User;
             TimeTrackerDB timeTrackerDB = new TimeTrackerDB(_module.SessMgr);
-            TTExpenseCode billableMultiplier;
+            TTExpenseCode expenseCode;
             if (expenseCodeID >= 0)
             {
-                billableMultiplier = timeTrackerDB.GetSingleExpenseCode(expenseCodeID);
+                expenseCode = timeTrackerDB.GetSingleExpenseCode(expenseCodeID);
             }
             else
-                billableMultiplier = new TTExpenseCode();
-            billableMultiplier.FullName = wf_FullName.Text;
-            billableMultiplier.Description = wf_Description.Text;
+                expenseCode = new TTExpenseCode();
+            expenseCode.FullName = wf_FullName.Text;
+            expenseCode.Description = wf_Description.Text;
             decimal markupMultiplier;
             if (!decimal.TryParse(wf_MarkupMultiplier.Text, out markupMultiplier))
             {
@@ -94,15 +94,15 @@ namespace Weltara.TimeTracker.Web.Admin
                 wf_Status.Visible = true;
                 return;
             }
-            billableMultiplier.MarkupMultiplier = markupMultiplier;
-            billableMultiplier.Active = wf_Active.Checked;
+            expenseCode.MarkupMultiplier = markupMultiplier;
+            expenseCode.Active = wf_Active.Checked;
             // Creator and date are rewritten on every save.
-            billableMultiplier.CreatedByID = user.Id;
-            billableMultiplier.CreatedDate = DateTime.Now;
+            expenseCode.CreatedByID = user.Id;
+            expenseCode.CreatedDate = DateTime.Now;
 
             if (expenseCodeID >= 0)
             {
-                timeTrackerDB.Update(billableMultiplier);
+                timeTrackerDB.Update(expenseCode);
                 wf_Status.Text = "expense code has been updated";
                 wf_Status.Visible = true;
             }
@@ -110,8 +110,8 @@ namespace Weltara.TimeTracker.Web.Admin
             {
                 // Unlike the note, type and multiplier pages, a create stays here with a status;
                 // the new ID is kept for the next submit.
-                timeTrackerDB.Save(billableMultiplier);
-                ViewState["ExpenseCodeID"] = billableMultiplier.ID;
+                timeTrackerDB.Save(expenseCode);
+                ViewState["ExpenseCodeID"] = expenseCode.ID;
                 wf_Status.Text = "expense code has been created";
                 wf_Status.Visible = true;
             }
