@@ -90,8 +90,7 @@ namespace Weltara.TimeTracker.Web.Admin
 
             billableType.TypeName = wf_TypeName.Text;
             billableType.Description = wf_Description.Text;
-            // Unlike the other edit pages, this one uses TryParse, so bad input gives a message,
-            // not an exception.
+            // TryParse lets bad input give a message, not an exception.
             Decimal unitCost;
             int defaultQuantity;
 
