@@ -284,7 +284,7 @@ namespace Weltara.TimeTracker.Web
                 return;
             }
 
-            decimal price = unitCost * (decimal)quantity;
+            decimal price = unitCost * quantity;
 
             wf_Price.Text = price.ToString("0.00");
         }

@@ -46,8 +46,6 @@ namespace Weltara.TimeTracker.Web
 
         private void BindData()
         {
-            TimeTrackerDB db = new TimeTrackerDB(_module.SessMgr);
-
             User User = this.Context.User.Identity as User;
 
             wf_Username.Text = User.UserName;
@@ -270,7 +268,7 @@ namespace Weltara.TimeTracker.Web
             // A value that is not numeric is shown as "--" and no exception is thrown. Otherwise
             // the result is hours to two decimals, so 75 shows as "1.25".
             if (Int32.TryParse(minutesText, out iminutes))
-                hours = Convert.ToDecimal((decimal)iminutes /60).ToString("0.00");
+                hours = ((decimal)iminutes / 60).ToString("0.00");
             else
                 hours = "--";
 
