@@ -57,7 +57,9 @@ build() {
 }
 
 serve() {
+    # The worker runs as whoever starts the site, so it can reach site/tmp even inside a private folder
     cat > "$SITE/nginx.conf" <<CONF
+user $(id -un) $(id -gn);
 worker_processes 1;
 pid $SITE/nginx.pid;
 error_log $SITE/nginx-error.log;
